@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void AIStateChangeEventHandler(string current, string next);
+
 /// <summary>
 /// Component that only carries an AIStateChangeEventHandler reference.
 /// </summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using RAIN.Entities; 
 using RAIN.Core; 
-using RAIN.Navigation.Graph; 
 using RAIN.Representation; 
-using RAIN.Minds; 
 
 public class AttackCat : SetupableBehaviour
 {
