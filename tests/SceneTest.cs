@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using RAIN.Core;
+using RAIN.Representation;
+using UnityEngine;
+using Xunit;
+
+// The scene is static: tests run one at a time, each from an empty scene.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class SceneTest : IDisposable
+{
+    protected SceneTest() { Engine.Clear(); }
+
+    public void Dispose() { Engine.Clear(); }
+
+    // What the game and the stand-ins log while the action runs.
+    protected static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    protected static GameObject Make(string name, GameObject parent = null, string tag = "Untagged")
+    {
+        return Level.Make(name, parent, tag);
+    }
+
+    // The example's level, with the caller's additions made before it is activated, put in play.
+    protected static Level PlayLevel(Action<Level> setup = null)
+    {
+        Level level = new Level();
+        if (setup != null)
+            setup(level);
+        level.Play();
+        Engine.RunFrame(0.1f);
+        GameMaster.instance.ChangeState(EGameState.INGAME_PLAY);
+        Engine.RunFrame(0.1f);
+        return level;
+    }
+
+    protected static Expression E(string text) { return new Expression { ExpressionAsEntered = text }; }
+
+    protected static AI Ai(GameObject body, float deltaTime = 0.1f) { return new AI { Body = body, DeltaTime = deltaTime }; }
+}
