@@ -30,16 +30,16 @@ public abstract class SceneTest : IDisposable
         return Level.Make(name, parent, tag);
     }
 
-    // The example's level, with the caller's additions made before it is activated, put in play.
+    // The example's level, with the caller's additions made before it is activated, put in play by its Start button.
     protected static Level PlayLevel(Action<Level> setup = null)
     {
         Level level = new Level();
         if (setup != null)
             setup(level);
         level.Play();
-        Engine.RunFrame(0.1f);
-        GameMaster.instance.ChangeState(EGameState.INGAME_PLAY);
-        Engine.RunFrame(0.1f);
+        Engine.Run(0.2f);
+        level.startButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Engine.Run(3.1f);
         return level;
     }
 
