@@ -124,6 +124,15 @@ public class Level
     }
 
     /// <summary>
+    /// Runs frames of the given length until the given time has passed.
+    /// </summary>
+    public static void RunFor(float seconds, float frame = 0.1f)
+    {
+        for (float t = 0; t < seconds - 1e-4f; t += frame)
+            Engine.RunFrame(frame);
+    }
+
+    /// <summary>
     /// The HUD as a player sees it: the face shown and how many icons of each kind.
     /// </summary>
     public string HudState()

@@ -14,12 +14,12 @@ public static class Program
     {
         Level level = new Level();
         level.Play();
-        Engine.Run(0.5f, Frame);
+        Level.RunFor(0.5f, Frame);
         Console.WriteLine("> Main menu shown: " + level.menu.activeSelf + "; cat control on: " + level.input.enabled);
 
         Console.WriteLine("> Start clicked");
         level.startButton.GetComponent<Button>().onClick.Invoke();
-        Engine.Run(3, Frame);
+        Level.RunFor(3, Frame);
         Console.WriteLine("> In play: " + level.gameMaster.isInGamePlay() + "; main menu shown: " + level.menu.activeSelf
             + "; HUD: " + level.HudState());
 
@@ -39,7 +39,7 @@ public static class Program
         }
         Console.WriteLine("> Won: " + level.winText.activeSelf + "; cat control on: " + level.input.enabled);
 
-        Engine.Run(5, Frame);
+        Level.RunFor(5, Frame);
         Console.WriteLine("> Level loaded now: " + Application.loadedLevel);
     }
 }

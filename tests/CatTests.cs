@@ -59,15 +59,15 @@ public class CatTests : SceneTest
         CharacterStamina stamina = level.cat.GetComponent<CharacterStamina>();
         Input.SetAxis("Horizontal", 1);
         Input.SetAxis("Run", 1);
-        Engine.Run(2.5f);
+        Level.RunFor(2.5f);
         Assert.True(stamina.canRun);
         Assert.Equal(3, level.cat.GetComponent<CharacterMotor>().movement.velocity.magnitude, 3);
         for (int frame = 0; frame < 10 && stamina.canRun; frame++)
             Engine.RunFrame(0.1f);
         Assert.False(stamina.canRun);
-        Engine.Run(0.9f);
+        Level.RunFor(0.9f);
         Assert.False(stamina.canRun);
-        Engine.Run(0.4f);
+        Level.RunFor(0.4f);
         Assert.True(stamina.canRun);
     }
 
@@ -110,12 +110,12 @@ public class CatTests : SceneTest
         Assert.Equal(0.6f, volume, 3);
 
         Input.PressButton("Jump");
-        string jumping = Log(() => Engine.Run(0.2f));
+        string jumping = Log(() => Level.RunFor(0.2f));
         Assert.Contains("Cat plays jump", jumping);
         Assert.False(animator.GetBool("isGrounded"));
         Assert.True(animator.GetFloat("jumpSpeed") > 0);
         Input.SetAxis("Horizontal", 0);
-        string landing = Log(() => Engine.Run(2));
+        string landing = Log(() => Level.RunFor(2));
         Assert.Contains("Cat plays land", landing);
         Assert.DoesNotContain("step1", landing);
         Assert.Contains("Cannot find audio source in dictionary with name meow", Log(() => bank.PlayOneShot("meow")));
@@ -131,7 +131,7 @@ public class CatTests : SceneTest
         Input.SetAxis("Camera Zoom", -1);
         Engine.RunFrame(0.1f);
         Assert.Equal(10, pivot.eulerAngles.y, 2);
-        Engine.Run(1);
+        Level.RunFor(1);
         Assert.Equal(60, pivot.localEulerAngles.x, 2);
         Assert.Equal(-0.3f, camera.localPosition.z, 3);
 
@@ -139,7 +139,7 @@ public class CatTests : SceneTest
         Input.SetAxis("Camera Y", 0);
         Input.SetAxis("Camera Zoom", 1);
         pivot.localRotation = Quaternion.identity;
-        Engine.Run(1);
+        Level.RunFor(1);
         Assert.Equal(-1, camera.localPosition.z, 3);
 
         GameObject wall = Wall(new Vector3(0, 1, -0.6f), new Vector3(2, 2, 0.1f));

@@ -10,23 +10,23 @@ public class GameTests : SceneTest
     {
         Level level = new Level();
         level.Play();
-        Engine.Run(0.5f);
+        Level.RunFor(0.5f);
         Assert.True(level.menu.activeSelf);
         Assert.False(level.input.enabled);
 
         level.startButton.GetComponent<Button>().onClick.Invoke();
-        Engine.Run(2.8f);
+        Level.RunFor(2.8f);
         Assert.False(level.gameMaster.isInGamePlay());
-        Engine.Run(0.3f);
+        Level.RunFor(0.3f);
         Assert.True(level.gameMaster.isInGamePlay());
         Assert.False(level.menu.activeSelf);
         Assert.Equal("face Starving, uneaten icons 3, eaten icons 0", level.HudState());
 
         Input.SetAxis("Vertical", 1);
-        Engine.Run(5);
+        Level.RunFor(5);
         Assert.True(level.winText.activeSelf);
         Assert.Equal(0, SmallMouseManager.instance.numberCurrentMices);
-        Assert.Contains("Application.LoadLevel(1)", Log(() => Engine.Run(5)));
+        Assert.Contains("Application.LoadLevel(1)", Log(() => Level.RunFor(5)));
         Assert.Equal(1, Application.loadedLevel);
     }
 

@@ -51,7 +51,7 @@ public class MenuTests : SceneTest
         Engine.RunFrame(0.1f);
         Assert.False(level.input.enabled || level.cameraControl.enabled || level.gameMaster.isInGamePlay());
         Assert.Equal(0, Time.timeScale);
-        Engine.Run(5);
+        Level.RunFor(5);
         Assert.False(credits.creditsText.GetComponent<Renderer>().enabled);
 
         shown.SetActive(false);
@@ -60,7 +60,7 @@ public class MenuTests : SceneTest
         Assert.Equal(1, Time.timeScale);
         Assert.True(level.input.enabled && level.cameraControl.enabled && shown.activeSelf && level.gameMaster.isInGamePlay());
         Assert.False(level.cat.GetComponent<Animator>().GetBool("Sit"));
-        Engine.Run(3);
+        Level.RunFor(3);
         Assert.True(credits.creditsText.GetComponent<Renderer>().enabled);
     }
 
@@ -83,7 +83,7 @@ public class MenuTests : SceneTest
         Assert.True(level.loseText.activeSelf);
         Assert.Equal(1, level.cameraControl.mouseInput.x);
         Assert.NotEqual(yaw, level.pivot.transform.eulerAngles.y);
-        Assert.Contains("Application.LoadLevel(0)", Log(() => Engine.Run(5)));
+        Assert.Contains("Application.LoadLevel(0)", Log(() => Level.RunFor(5)));
     }
 
     [Fact]
@@ -97,9 +97,9 @@ public class MenuTests : SceneTest
         Click(credits);
         Click(exit);
         Assert.True(exit.uiMainMenuTransitAnimator.GetBool("Fade Out"));
-        Assert.DoesNotContain("Quit", Log(() => Engine.Run(2.9f)));
+        Assert.DoesNotContain("Quit", Log(() => Level.RunFor(2.9f)));
         Assert.False(credits.creditsText.GetComponent<Renderer>().enabled);
-        Assert.Contains("Application.Quit()", Log(() => Engine.Run(0.2f)));
+        Assert.Contains("Application.Quit()", Log(() => Level.RunFor(0.2f)));
         Assert.True(credits.creditsText.GetComponent<Renderer>().enabled);
     }
 

@@ -80,13 +80,13 @@ public class MiceTests : SceneTest
         GameObject stranger = MakeCollider("Stranger", "Player", level.mice[2].transform.position);
         Assert.Contains("No Character Hunger componen is found on character Stranger", Log(() => Engine.RunFrame(0.1f)));
         Assert.Equal(3, SmallMouseManager.instance.numberCurrentMices);
-        Engine.Run(0.8f);
+        Level.RunFor(0.8f);
         Assert.NotNull(GameObject.Find("Mouse 3"));
-        Engine.Run(0.3f);
+        Level.RunFor(0.3f);
         Assert.Null(GameObject.Find("Mouse 3"));
 
         level.cat.transform.position = food.transform.position;
-        Engine.Run(0.2f);
+        Level.RunFor(0.2f);
         Assert.False(food.GetComponent<Renderer>().enabled);
         Assert.DoesNotContain("Starving", level.HudState());
     }
@@ -99,9 +99,9 @@ public class MiceTests : SceneTest
         CanvasGroup group = level.hud.GetComponent<CanvasGroup>();
         Assert.True(level.hud.GetComponent<HUD_Script>().UI_Background.activeSelf);
         Assert.Equal("face Starving, uneaten icons 3, eaten icons 0", level.HudState());
-        Engine.Run(2.5f);
+        Level.RunFor(2.5f);
         Assert.Equal(1, group.alpha);
-        Engine.Run(1);
+        Level.RunFor(1);
         Assert.InRange(group.alpha, 0.6f, 0.8f);
 
         hunger.EatMouse(2);
@@ -217,10 +217,10 @@ public class MiceTests : SceneTest
             random.randomFreq = 2;
             go.SetActive(true);
         }
-        Engine.Run(0.3f);
+        Level.RunFor(0.3f);
         stopped.GetComponent<AnimatorRandomTrigger>().enabled = false;
         Assert.False(blinking.GetComponent<Animator>().GetBool("Blink"));
-        Engine.Run(0.3f);
+        Level.RunFor(0.3f);
         Assert.True(blinking.GetComponent<Animator>().GetBool("Blink"));
         Assert.False(silent.GetComponent<Animator>().GetBool("") || stopped.GetComponent<Animator>().GetBool("Blink"));
 

@@ -37,9 +37,9 @@ public abstract class SceneTest : IDisposable
         if (setup != null)
             setup(level);
         level.Play();
-        Engine.Run(0.2f);
+        Level.RunFor(0.2f);
         level.startButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        Engine.Run(3.1f);
+        Level.RunFor(3.1f);
         return level;
     }
 

@@ -203,13 +203,6 @@ namespace UnityEngine
             DestroyDue();
         }
 
-        // Runs frames of the given length until the given time has passed.
-        public static void Run(float seconds, float frame = 0.1f)
-        {
-            for (float t = 0; t < seconds - 1e-4f; t += frame)
-                RunFrame(frame);
-        }
-
         // Empties the scene, each object destroyed with its messages, and resets time, input and physics.
         public static void Clear()
         {
@@ -221,6 +214,8 @@ namespace UnityEngine
             Time.time = Time.deltaTime = 0;
             Time.timeScale = 1;
             Input.Clear();
+            Cursor.lockState = CursorLockMode.None;
+            Cursor.visible = true;
             Physics.Clear();
             Application.loadedLevel = 0;
         }
