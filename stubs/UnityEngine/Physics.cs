@@ -6,13 +6,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
 
-        internal virtual Vector3 Min(float grow) { return transform.position - Vector3.one * grow; }
-        internal virtual Vector3 Max(float grow) { return transform.position + Vector3.one * grow; }
+        internal abstract Vector3 Min(float grow);
+        internal abstract Vector3 Max(float grow);
     }
 
     public class BoxCollider : Collider
