@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.ActiveObjects().SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return Engine.ActiveComponents().OfType<T>().FirstOrDefault();
         }
 
         // A copy of the object with its components and children; Awake runs on the copy when it is active.
@@ -187,18 +187,14 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             Physics.Step();
-            foreach (MonoBehaviour b in Live())
-                if (b.isActiveAndEnabled && !b.destroyed)
-                    Send(b, "Update");
+            Broadcast("Update");
             foreach (var due in invokes.Where(i => i.Item3 <= Time.time + 1e-4f).ToList())
             {
                 invokes.Remove(due);
                 if (!due.Item1.destroyed)
                     Send(due.Item1, due.Item2);
             }
-            foreach (MonoBehaviour b in Live())
-                if (b.isActiveAndEnabled && !b.destroyed)
-                    Send(b, "LateUpdate");
+            Broadcast("LateUpdate");
             Input.EndFrame();
             DestroyDue();
         }
@@ -222,7 +218,17 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> ActiveObjects() { return objects.Where(o => o.activeInHierarchy); }
 
-        static List<MonoBehaviour> Live() { return ActiveObjects().SelectMany(o => o.components).OfType<MonoBehaviour>().ToList(); }
+        internal static IEnumerable<Component> ActiveComponents() { return ActiveObjects().SelectMany(o => o.components); }
+
+        static List<MonoBehaviour> Live() { return ActiveComponents().OfType<MonoBehaviour>().ToList(); }
+
+        // Sends the message to each behaviour that is still active and enabled when its turn comes.
+        static void Broadcast(string method)
+        {
+            foreach (MonoBehaviour b in Live())
+                if (b.isActiveAndEnabled && !b.destroyed)
+                    Send(b, method);
+        }
 
         internal static void Wake(Component c)
         {

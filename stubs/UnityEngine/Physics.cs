@@ -88,7 +88,7 @@ namespace UnityEngine
 
         static List<Collider> Colliders()
         {
-            return Engine.ActiveObjects().SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled).ToList();
+            return Engine.ActiveComponents().OfType<Collider>().Where(c => c.enabled).ToList();
         }
 
         // Sends OnTriggerEnter (when either is a trigger) or OnCollisionEnter to both objects of each pair
