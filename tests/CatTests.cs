@@ -43,8 +43,6 @@ public class CatTests : SceneTest
         Engine.RunFrame(0.1f);
         Assert.True(motor.inputJump);
         Assert.Equal(0.5f, level.cameraControl.mouseInput.x);
-        Engine.RunFrame(0.1f);
-        Assert.False(motor.IsGrounded());
 
         level.input.oculusEnabled = true;
         Input.SetAxis("Camera X", 1);

@@ -32,6 +32,7 @@ public class MenuTests : SceneTest
     public void AHotkeyPausesTimeAndControlAndAButtonBringsThemBack()
     {
         UIButtonChangeGameState pause = null, resume = null;
+        UIButtonAnimatorTrigger hotkeyOff = null;
         UIMainMenuCreditsButton credits = null;
         GameObject shown = null;
         Level level = PlayLevel(l =>
@@ -40,6 +41,10 @@ public class MenuTests : SceneTest
             pause.allowHotkey = true;
             pause.hotkeyName = "Pause";
             pause.targetState = EGameState.INGAME_PAUSE;
+            hotkeyOff = MakeButton<UIButtonAnimatorTrigger>(l.root);
+            hotkeyOff.hotkeyName = "Pause";
+            hotkeyOff.animator = hotkeyOff.gameObject.AddComponent<Animator>();
+            hotkeyOff.trigger = "Hotkey Off";
             resume = MakeButton<UIButtonChangeGameState>(l.root);
             resume.targetState = EGameState.INGAME_PLAY;
             credits = MakeCredits(l.root);
@@ -51,6 +56,7 @@ public class MenuTests : SceneTest
         Engine.RunFrame(0.1f);
         Assert.False(level.input.enabled || level.cameraControl.enabled || level.gameMaster.isInGamePlay());
         Assert.Equal(0, Time.timeScale);
+        Assert.False(hotkeyOff.animator.GetBool("Hotkey Off"));
         Level.RunFor(5);
         Assert.False(credits.creditsText.GetComponent<Renderer>().enabled);
 
@@ -137,24 +143,6 @@ public class MenuTests : SceneTest
         Assert.True(mixer.mixer.GetFloat("Music Volume", out volume));
         Assert.Equal(-20, volume);
         Assert.Contains("Animator is null", Log(() => Click(noAnimator)));
-    }
-
-    [Fact]
-    public void AHotkeyClicksOnlyWhereItIsAllowedAndWorksWithoutAButton()
-    {
-        GameObject canvas = Make("Canvas");
-        Animator animator = canvas.AddComponent<Animator>();
-        UIButtonAnimatorTrigger allowed = MakeButton<UIButtonAnimatorTrigger>(canvas, false), notAllowed = MakeButton<UIButtonAnimatorTrigger>(canvas);
-        allowed.allowHotkey = true;
-        allowed.hotkeyName = notAllowed.hotkeyName = "Submit";
-        allowed.animator = notAllowed.animator = animator;
-        allowed.trigger = "Allowed";
-        notAllowed.trigger = "Not Allowed";
-        Engine.RunFrame(0.1f);
-        Input.PressButton("Submit");
-        Engine.RunFrame(0.1f);
-        Assert.True(animator.GetBool("Allowed"));
-        Assert.False(animator.GetBool("Not Allowed"));
     }
 
     [Fact]

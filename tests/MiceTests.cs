@@ -72,10 +72,10 @@ public class MiceTests : SceneTest
             food.AddComponent<Renderer>();
             food.AddComponent<Food>().triggerMask = LayerMask.GetMask("Player");
         });
-        MakeCollider("Rock", "Default", level.mice[1].transform.position);
+        MakeCollider("Rock", "Default", level.mice[2].transform.position);
         level.cat.transform.position = level.mice[1].transform.position;
         Engine.RunFrame(0.1f);
-        Assert.True(level.mice[1].GetComponent<Renderer>().enabled);
+        Assert.True(level.mice[1].GetComponent<Renderer>().enabled && level.mice[2].GetComponent<Renderer>().enabled);
 
         GameObject stranger = MakeCollider("Stranger", "Player", level.mice[2].transform.position);
         Assert.Contains("No Character Hunger componen is found on character Stranger", Log(() => Engine.RunFrame(0.1f)));
@@ -88,7 +88,7 @@ public class MiceTests : SceneTest
         level.cat.transform.position = food.transform.position;
         Level.RunFor(0.2f);
         Assert.False(food.GetComponent<Renderer>().enabled);
-        Assert.DoesNotContain("Starving", level.HudState());
+        Assert.Equal("face Content, uneaten icons 1, eaten icons 2", level.HudState());
     }
 
     [Fact]

@@ -17,11 +17,10 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override Vector3 Min(float grow) { return transform.position + center - size / 2 - Vector3.one * grow; }
-        internal override Vector3 Max(float grow) { return transform.position + center + size / 2 + Vector3.one * grow; }
+        internal override Vector3 Min(float grow) { return transform.position - size / 2 - Vector3.one * grow; }
+        internal override Vector3 Max(float grow) { return transform.position + size / 2 + Vector3.one * grow; }
     }
 
     public class Collision
