@@ -33,7 +33,9 @@ public class Level
         cat = Make("Cat", player, "Cat");
         cat.layer = LayerMask.NameToLayer("Player");
         cat.AddComponent<CharacterMotor>();
-        cat.AddComponent<CharacterStamina>().maxRunDuration = 3;
+        CharacterStamina stamina = cat.AddComponent<CharacterStamina>();
+        stamina.maxRunDuration = 3;
+        stamina.regenRate = 1;
         input = cat.AddComponent<UserInput>();
         cat.AddComponent<CharacterHunger>();
         cat.AddComponent<Animator>();
@@ -42,6 +44,9 @@ public class Level
 
         pivot = Make("Camera Pivot", player);
         pivot.transform.localPosition = new Vector3(0, 1, 0);
+        TieToObject tie = pivot.AddComponent<TieToObject>();
+        tie.parentObject = cat.transform;
+        tie.tiePositionAtStart = true;
         cameraControl = pivot.AddComponent<CameraControl>();
         cameraControl.occlusiveMask = pivot.AddComponent<LayerMaskHolder>();
         cameraControl.occlusiveMask.layerMask = LayerMask.GetMask("Walls");

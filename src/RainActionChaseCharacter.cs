@@ -40,6 +40,7 @@ public class RainActionChaseCharacter : RAINAction
 		}
 
 		navMeshAgent = ai.Body.GetComponent<NavMeshAgent>();
+		previousMoveTarget = null;
 	}
 
 	public override ActionResult Execute(AI ai)

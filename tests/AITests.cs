@@ -72,6 +72,21 @@ public class AITests : SceneTest
     }
 
     [Fact]
+    public void AChaseStartedAgainMovesTheStoppedAgentToAStillTarget()
+    {
+        NavMeshAgent agent;
+        AI ai = MouseAi(out agent);
+        GameObject cat = Make("Cat");
+        cat.transform.position = new Vector3(0, 0, 6);
+        ai.WorkingMemory.SetItem("cat", cat);
+        RainActionChaseCharacter chase = new RainActionChaseCharacter { moveTarget = E("cat"), closeEnoughThreshold = E("1") };
+        Run(chase, ai);
+        chase.Stop(ai);
+        Assert.Equal(Result.RUNNING, Run(chase, ai));
+        Assert.False(agent.isStopped);
+    }
+
+    [Fact]
     public void LookAtPositionTurnsTheBodyOverFramesAtTheAgentsAngularSpeed()
     {
         NavMeshAgent agent;

@@ -34,6 +34,7 @@ public class CatTests : SceneTest
         Input.SetAxis("Run", 0.9f);
         Engine.RunFrame(0.1f);
         Assert.Equal(new Vector3(1, 0, 0), motor.inputMoveDirection);
+        Assert.Equal(level.cat.transform.position + Vector3.up, level.pivot.transform.position);
         Input.SetAxis("Sneak", 0.9f);
         Engine.RunFrame(0.1f);
         Assert.Equal(new Vector3(0.4f, 0, 0), motor.inputMoveDirection);
@@ -53,7 +54,7 @@ public class CatTests : SceneTest
     [Fact]
     public void RunningDrainsStaminaAndOnceSpentWaitsForMoreThanASecondOfRegeneration()
     {
-        Level level = PlayLevel(l => l.cat.GetComponent<CharacterStamina>().regenRate = 1);
+        Level level = PlayLevel();
         CharacterStamina stamina = level.cat.GetComponent<CharacterStamina>();
         Input.SetAxis("Horizontal", 1);
         Input.SetAxis("Run", 1);
