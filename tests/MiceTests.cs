@@ -124,7 +124,13 @@ public class MiceTests : SceneTest
         Level level = PlayLevel(l =>
         {
             prefab = Make("Mouse Prefab");
+            prefab.transform.position = new Vector3(100, 0, 0);
+            prefab.AddComponent<BoxCollider>();
             prefab.AddComponent<Renderer>();
+            Pickupable pickup = prefab.AddComponent<Pickupable>();
+            pickup.triggerMask = LayerMask.GetMask("Player");
+            pickup.animator = prefab.AddComponent<Animator>();
+            pickup.trigger = "Caught";
             l.root.GetComponentInChildren<SmallMouseManager>().micePrefabs = new[] { prefab };
             l.mice[2].AddComponent<AttackCat>();
         });
@@ -147,7 +153,10 @@ public class MiceTests : SceneTest
         Assert.Equal(3, Mathf.Abs(spawned.transform.position.x));
         Assert.False(manager.SpawnMouse());
 
-        manager.EatMouse(spawned);
+        level.cat.transform.position = spawned.transform.position;
+        Engine.RunFrame(0.1f);
+        Assert.True(spawned.GetComponent<Animator>().GetBool("Caught"));
+        Assert.False(prefab.GetComponent<Animator>().GetBool("Caught"));
         manager.micePrefabs = new GameObject[0];
         Assert.False(manager.SpawnMouse());
         Assert.Equal(2, manager.numberCurrentMices);

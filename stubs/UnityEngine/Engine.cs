@@ -3,6 +3,7 @@
 // the message methods (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) by name.
 // Engine.RunFrame, Engine.Clear, Input.SetAxis and Input.PressButton are the host's knobs.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -36,17 +37,24 @@ namespace UnityEngine
         }
 
         // A copy of the object with its components and children; Awake runs on the copy when it is active.
+        // The copy has its own state: a field that points at the original's objects, components or transforms
+        // points at the copy's counterpart, and arrays, lists, dictionaries and plain objects are copied in depth.
         public static GameObject Instantiate(GameObject original)
         {
-            GameObject copy = Copy(original, null);
+            Dictionary<object, object> counterparts = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            GameObject copy = Copy(original, null, counterparts);
+            foreach (Component clone in counterparts.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
+                CopyFields(clone, counterparts);
             copy.name = original.name + "(Clone)";
             copy.SetActive(original.activeSelf);
             return copy;
         }
 
-        static GameObject Copy(GameObject original, Transform parent)
+        static GameObject Copy(GameObject original, Transform parent, Dictionary<object, object> counterparts)
         {
             GameObject copy = new GameObject(original.name) { tag = original.tag, layer = original.layer };
+            counterparts[original] = copy;
+            counterparts[original.transform] = copy.transform;
             copy.SetActive(false);
             copy.transform.parent = parent;
             copy.transform.localPosition = original.transform.localPosition;
@@ -55,10 +63,46 @@ namespace UnityEngine
             {
                 Component clone = (Component)c.MemberwiseClone();
                 clone.awoken = clone.started = false;
+                counterparts[c] = clone;
                 copy.Attach(clone);
             }
             foreach (Transform child in original.transform)
-                Copy(child.gameObject, copy.transform).SetActive(child.gameObject.activeSelf);
+                Copy(child.gameObject, copy.transform, counterparts).SetActive(child.gameObject.activeSelf);
+            return copy;
+        }
+
+        static void CopyFields(object copy, Dictionary<object, object> counterparts)
+        {
+            for (Type t = copy.GetType(); t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(copy, CopyState(f.GetValue(copy), counterparts));
+        }
+
+        static object CopyState(object value, Dictionary<object, object> counterparts)
+        {
+            object copy = null;
+            if (value == null || counterparts.TryGetValue(value, out copy))
+                return copy ?? value;
+            Type type = value.GetType();
+            if (value is Object || value is Delegate || type.IsValueType || type.Assembly == typeof(object).Assembly && !(value is ICollection))
+                return value;
+            if (type.IsArray)
+                copy = ((Array)value).Clone();
+            else if (value is ICollection)
+                copy = Activator.CreateInstance(type, value);
+            else
+                copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+            counterparts[value] = copy;
+            IList list = copy as IList;
+            IDictionary dictionary = copy as IDictionary;
+            if (list != null)
+                for (int i = 0; i < list.Count; i++)
+                    list[i] = CopyState(list[i], counterparts);
+            else if (dictionary != null)
+                foreach (object key in new ArrayList(dictionary.Keys))
+                    dictionary[key] = CopyState(dictionary[key], counterparts);
+            else
+                CopyFields(copy, counterparts);
             return copy;
         }
     }
@@ -272,11 +316,13 @@ namespace UnityEngine
             }
         }
 
+        // Every enabled component of the object and its children is sent OnDisable first, then each OnDestroy.
         static void DestroyNow(Object obj)
         {
             GameObject go = obj as GameObject;
             if (go != null)
             {
+                go.SetActive(false);
                 foreach (Transform child in go.transform)
                     DestroyNow(child.gameObject);
                 foreach (Component c in go.components.ToList())

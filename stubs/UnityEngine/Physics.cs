@@ -52,7 +52,8 @@ namespace UnityEngine
             return Cast(ray, 0, maxDistance, layerMask, out hitInfo);
         }
 
-        // The swept sphere is taken as the ray against each box grown by the radius.
+        // The swept sphere is taken as the ray against each box grown by the radius. As in the engine, a cast
+        // ignores the colliders that it starts in.
         public static bool SphereCast(Ray ray, float radius, float maxDistance, int layerMask)
         {
             RaycastHit hit;
@@ -69,7 +70,7 @@ namespace UnityEngine
                 if (Slab(ray.origin.x, ray.direction.x, min.x, max.x, ref near, ref far)
                     && Slab(ray.origin.y, ray.direction.y, min.y, max.y, ref near, ref far)
                     && Slab(ray.origin.z, ray.direction.z, min.z, max.z, ref near, ref far)
-                    && near < hitInfo.distance)
+                    && near > 0 && near < hitInfo.distance)
                     hitInfo = new RaycastHit { point = ray.origin + ray.direction * near, distance = near, collider = c };
             }
             return hitInfo.collider != null;
