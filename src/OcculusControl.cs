@@ -79,7 +79,7 @@ public class OcculusControl : SetupableBehaviour {
         float alphaLevel;
 
         // Casts backwards from the pivot; with zoom 1 and offset 0.2 it checks 1.2 units behind.
-        // If nothing is hit, the child positions are left as they are.
+        // If nothing is hit, the children go back to the starting zoom and the cat is opaque.
         if (Physics.Raycast(ray, out rayCastHit, currentZoomLevel + CAMERA_CAST_OFFSET, occlusiveMask.layerMask))
         {
             float distance = (cameraPivot.position - rayCastHit.point).magnitude;
@@ -108,6 +108,14 @@ public class OcculusControl : SetupableBehaviour {
                 SetCharacterTransparent(1);
             }
 
+        }
+        else
+        {
+            foreach (Transform tf in transform)
+            {
+                tf.localPosition = new Vector3(tf.localPosition.x, tf.localPosition.y, -currentZoomLevel);
+            }
+            SetCharacterTransparent(1);
         }
 
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class UIMainMenuCreditsButton : UIButtonBehaviour {
 
@@ -15,6 +16,6 @@ public class UIMainMenuCreditsButton : UIButtonBehaviour {
     void ChangeStateToCredits()
     {
         Debug.Log("CREDITS");
-        creditsText.GetComponent<CanvasRenderer>().GetComponent<Renderer>().enabled = true;
+        creditsText.GetComponent<Graphic>().enabled = true;
     }
 }

@@ -176,5 +176,8 @@ public class CatTests : SceneTest
         Assert.Equal(90, pivot.transform.eulerAngles.y, 2);
         Assert.Equal(-0.2f, camera.transform.localPosition.z, 3);
         Assert.Equal(20f / 27, Alpha(cat), 3);
+        Engine.RunFrame(0.1f);
+        Assert.Equal(-1, camera.transform.localPosition.z, 3);
+        Assert.Equal(1, Alpha(cat));
     }
 }

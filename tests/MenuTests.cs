@@ -23,8 +23,7 @@ public class MenuTests : SceneTest
     {
         UIMainMenuCreditsButton credits = MakeButton<UIMainMenuCreditsButton>(parent);
         credits.creditsText = Make("Credits", parent);
-        credits.creditsText.AddComponent<CanvasRenderer>();
-        credits.creditsText.AddComponent<Renderer>().enabled = false;
+        credits.creditsText.AddComponent<Image>().enabled = false;
         return credits;
     }
 
@@ -58,7 +57,7 @@ public class MenuTests : SceneTest
         Assert.Equal(0, Time.timeScale);
         Assert.False(hotkeyOff.animator.GetBool("Hotkey Off"));
         Level.RunFor(5);
-        Assert.False(credits.creditsText.GetComponent<Renderer>().enabled);
+        Assert.False(credits.creditsText.GetComponent<Image>().enabled);
 
         shown.SetActive(false);
         level.cat.GetComponent<Animator>().SetBool("Sit", true);
@@ -67,7 +66,7 @@ public class MenuTests : SceneTest
         Assert.True(level.input.enabled && level.cameraControl.enabled && shown.activeSelf && level.gameMaster.isInGamePlay());
         Assert.False(level.cat.GetComponent<Animator>().GetBool("Sit"));
         Level.RunFor(3);
-        Assert.True(credits.creditsText.GetComponent<Renderer>().enabled);
+        Assert.True(credits.creditsText.GetComponent<Image>().enabled);
     }
 
     [Fact]
@@ -104,9 +103,9 @@ public class MenuTests : SceneTest
         Click(exit);
         Assert.True(exit.uiMainMenuTransitAnimator.GetBool("Fade Out"));
         Assert.DoesNotContain("Quit", Log(() => Level.RunFor(2.9f)));
-        Assert.False(credits.creditsText.GetComponent<Renderer>().enabled);
+        Assert.False(credits.creditsText.GetComponent<Image>().enabled);
         Assert.Contains("Application.Quit()", Log(() => Level.RunFor(0.2f)));
-        Assert.True(credits.creditsText.GetComponent<Renderer>().enabled);
+        Assert.True(credits.creditsText.GetComponent<Image>().enabled);
     }
 
     [Fact]

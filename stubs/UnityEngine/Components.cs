@@ -68,10 +68,6 @@ namespace UnityEngine
         public float alpha = 1;
     }
 
-    public class CanvasRenderer : Component
-    {
-    }
-
     public static class Time
     {
         public static float time, deltaTime, timeScale = 1;

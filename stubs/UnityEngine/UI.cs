@@ -36,9 +36,13 @@ namespace UnityEngine.UI
         public Events.UnityEvent onClick = new Events.UnityEvent();
     }
 
-    public class Image : Behaviour
+    public class Graphic : Behaviour
     {
         public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
     }
 }
 
