@@ -45,6 +45,7 @@ public class CatFootstepAudioTrigger : MonoBehaviour
 
     protected void OnDisable()
     {
+        moving = false;
         CancelInvoke("OnStep");
     }
 

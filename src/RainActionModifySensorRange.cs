@@ -19,7 +19,7 @@ public class RainActionModifySensorRange : RAINAction {
 	{
 		base.Start (ai);
 
-        sensor = (VisualSensor)ai.Senses.GetSensor(sensorName.Evaluate<string>(ai.DeltaTime, ai.WorkingMemory));
+        sensor = ai.Senses.GetSensor(sensorName.Evaluate<string>(ai.DeltaTime, ai.WorkingMemory)) as VisualSensor;
 	}
 	
 	public override RAINAction.ActionResult Execute(RAIN.Core.AI ai)

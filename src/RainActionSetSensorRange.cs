@@ -19,7 +19,7 @@ public class RainActionSetSensorRange : RAINAction {
 
         // The sensor is looked up once per start, so a later name change takes effect only on the
         // next run.
-        sensor = (VisualSensor)ai.Senses.GetSensor(sensorName.Evaluate<string>(ai.DeltaTime, ai.WorkingMemory));
+        sensor = ai.Senses.GetSensor(sensorName.Evaluate<string>(ai.DeltaTime, ai.WorkingMemory)) as VisualSensor;
 	}
 	
 	public override RAINAction.ActionResult Execute(RAIN.Core.AI ai)

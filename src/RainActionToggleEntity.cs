@@ -21,9 +21,9 @@ public class RainActionToggleEntity : RAINAction {
         // The rig is taken from the first EntityRig in the body or its children.
         EntityRig entityRig = ai.Body.GetComponentInChildren<EntityRig>();
 
-        if (aspectName.IsValid) {
-            // The aspect is resolved once at start; an invalid name leaves it null and Execute
-            // fails.
+        if (aspectName.IsValid && entityRig != null) {
+            // The aspect is resolved once at start; an invalid name or a missing rig leaves it null
+            // and Execute fails.
             aspect = entityRig.Entity.GetAspect(aspectName.Evaluate<string>(ai.DeltaTime, ai.WorkingMemory));
         }
 	}

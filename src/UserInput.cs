@@ -91,7 +91,8 @@ public class UserInput : BaseBehavior
             motor = GetComponentInChildren<CharacterMotor>();
             // Camera control is searched from the parent down, so it can sit beside the character.
             cameraControl = transform.parent.GetComponentInChildren<CameraControl>();
-            cameraTranform = cameraControl.transform;
+            if (cameraControl != null)
+                cameraTranform = cameraControl.transform;
 
             if (motor != null && cameraControl != null)
             {
