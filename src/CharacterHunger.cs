@@ -17,7 +17,7 @@ public class CharacterHunger : SetupableBehaviour
         get
         {
             if (SmallMouseManager.instance != null && SmallMouseManager.instance.numberAllTheMices > 0)
-                return (float)miceAte / (float)SmallMouseManager.instance.numberAllTheMices;
+                return (float)miceAte / SmallMouseManager.instance.numberAllTheMices;
             else
                 return 0;
         }

@@ -79,7 +79,7 @@ public class RainActionRandomRunAwayPoint : RAINAction {
         Vector3 raydown = result + Vector3.up * 100;
         LayerMask mask = LayerMask.GetMask("Obstacles", "NavMesh Bake Helper");
         Ray r = new Ray(raydown, Vector3.down);
-        if (!Physics.SphereCast(r, mouseRadius, Mathf.Infinity, (int)mask)) {
+        if (!Physics.SphereCast(r, mouseRadius, Mathf.Infinity, mask)) {
             ai.WorkingMemory.SetItem<Vector3>(targetVariable.VariableName, result);
             return RAINAction.ActionResult.SUCCESS;
         }

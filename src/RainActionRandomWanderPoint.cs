@@ -60,7 +60,7 @@ public class RainActionRandomWanderPoint : RAINAction {
 
         // The same free-space check as the run-away point. A rejected point returns RUNNING, so a
         // new point is sampled on the next tick.
-        if (!Physics.SphereCast(r, mouseRadius, Mathf.Infinity, (int)mask)) {
+        if (!Physics.SphereCast(r, mouseRadius, Mathf.Infinity, mask)) {
             ai.WorkingMemory.SetItem<Vector3>(targetVariable.VariableName, result);
             return RAINAction.ActionResult.SUCCESS;
         }

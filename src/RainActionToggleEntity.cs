@@ -39,7 +39,7 @@ public class RainActionToggleEntity : RAINAction {
         if (!enable.IsValid)
         {
             Debug.LogWarning("Cannot evaluate enable condition", ai.Body);
-            return RAIN.Action.RAINAction.ActionResult.FAILURE;
+            return RAINAction.ActionResult.FAILURE;
         }
 
         // Sets the aspect active or inactive from a bool expression, so the same node can both

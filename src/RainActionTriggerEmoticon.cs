@@ -30,7 +30,7 @@ public class RainActionTriggerEmoticon : RAINAction {
 		
 		// The expression's text is used as the trigger name as entered, not evaluated.
 		animator.SetTrigger(trigger.ExpressionAsEntered);
-		return RAIN.Action.RAINAction.ActionResult.SUCCESS;
+		return RAINAction.ActionResult.SUCCESS;
 	}
 
 	public override void Stop(RAIN.Core.AI ai)
