@@ -14,11 +14,11 @@ public class CharacterBaseAnimatorController : SetupableBehaviour
         //setting base parameters
         animator.SetBool("isGrounded", motor.grounded);
 
-        Vector3 localVelocity = motor.movement.velocity;
-        float ySpeed = localVelocity.y;
+        Vector3 globalVelocity = motor.movement.velocity;
+        float ySpeed = globalVelocity.y;
         // Only forward speed counts, so sideways motion gives zero and backward motion gives a
         // negative value.
-        float xzSpeed = Vector3.Dot(new Vector3(localVelocity.x, 0, localVelocity.z), motor.transform.forward);
+        float xzSpeed = Vector3.Dot(new Vector3(globalVelocity.x, 0, globalVelocity.z), motor.transform.forward);
 
         //for smooth animation transition => use function
         animator.SetFloat("moveSpeed", Mathf.MoveTowards(animator.GetFloat("moveSpeed"), xzSpeed / motor.movement.maxForwardSpeed, 0.1f));

@@ -76,7 +76,7 @@ public class OcculusControl : SetupableBehaviour {
         RaycastHit rayCastHit;
 
 
-        float alphaLevel;
+        float fadePercentage;
 
         // Casts backwards from the pivot; with zoom 1 and offset 0.2 it checks 1.2 units behind.
         // If nothing is hit, the children go back to the starting zoom and the cat is opaque.
@@ -94,8 +94,8 @@ public class OcculusControl : SetupableBehaviour {
                 }
                 // Example: a hit at 0.35 with the 0.2 offset gives a zoom of 0.15, so with minZoom
                 // 0.3 the input is 0.5, which the curve maps to an alpha.
-                alphaLevel = 1 - newZoom / minZoom;
-                SetCharacterTransparent(Mathf.Clamp01(cameraDistanceToFadeLevel.Evaluate(alphaLevel)));
+                fadePercentage = 1 - newZoom / minZoom;
+                SetCharacterTransparent(Mathf.Clamp01(cameraDistanceToFadeLevel.Evaluate(fadePercentage)));
             }
             else if(distance - CAMERA_CAST_OFFSET < currentZoomLevel)
             {

@@ -62,12 +62,12 @@ public class RainActionRandomRunAwayPoint : RAINAction {
         Vector3 currentPosition = ai.Body.transform.position;
 
         // Points from the threat to the mouse; the flee direction is a random rotation of it.
-        Vector3 x = currentPosition - targetPosition;
+        Vector3 awayDirection = currentPosition - targetPosition;
 
         // The allowed spread starts at plus or minus 10 degrees and widens after each rejected
         // point.
         float randomAngle = UnityEngine.Random.Range(-randomAngleRange, randomAngleRange);
-        Vector3 runDirection = Quaternion.Euler(0, randomAngle, 0) * x;
+        Vector3 runDirection = Quaternion.Euler(0, randomAngle, 0) * awayDirection;
         float runDistance = UnityEngine.Random.Range(MIN_RANDOM_RANGE, _maxRandomRange);
 
         Vector3 result = currentPosition + runDirection.normalized * runDistance;
