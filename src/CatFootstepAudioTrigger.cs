@@ -79,8 +79,7 @@ public class CatFootstepAudioTrigger : MonoBehaviour
     private float GetCurrentForwardSpeed()
     {
         Vector3 globalVelocity = motor.movement.velocity;
-        float localForwardSpeed = Vector3.Dot(new Vector3(globalVelocity.x, 0, globalVelocity.z), motor.transform.forward);
-        return localForwardSpeed;
+        return Vector3.Dot(new Vector3(globalVelocity.x, 0, globalVelocity.z), motor.transform.forward);
     }
 
     private float GetCurrentNomalizedSpeed()
@@ -102,9 +101,7 @@ public class CatFootstepAudioTrigger : MonoBehaviour
     {
         float nomalizedSpeed = GetCurrentNomalizedSpeed();
 
-        float soundLevel = spdToVol.Evaluate(nomalizedSpeed);
-
-        return soundLevel;
+        return spdToVol.Evaluate(nomalizedSpeed);
     }
 
 }

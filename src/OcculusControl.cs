@@ -69,8 +69,7 @@ public class OcculusControl : SetupableBehaviour {
         // The pivot follows the headset orientation, and the camera is then pulled in along that
         // direction when something blocks it.
         OVRPose headPose = OVRManager.display.GetHeadPose();
-        Quaternion orientation = headPose.orientation;
-        cameraPivot.rotation = orientation;
+        cameraPivot.rotation = headPose.orientation;
 
         Ray ray = new Ray(cameraPivot.position, -cameraPivot.forward);
         RaycastHit rayCastHit;
